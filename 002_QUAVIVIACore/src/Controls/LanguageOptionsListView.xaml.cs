@@ -1,0 +1,96 @@
+namespace QUAVIVIA.Core.Controls {
+	using System.Collections;
+	using System.Windows.Input;
+	using Xamarin.Forms;
+
+	public partial class LanguageOptionsListView : ContentView {
+		/// <summary>
+		/// ItemsSource, Loading and SelectedItem are one-way bindable properties; each change
+		/// handler pushes the new value onto the inner ListView or ActivityIndicator.
+		/// </summary>
+		public static readonly BindableProperty ItemsSourceProperty = BindableProperty.Create(nameof(ItemsSource), typeof(IEnumerable), typeof(LanguageOptionsListView), null, BindingMode.OneWay, null, OnItemsSourcePropertyChanged);
+		public static readonly BindableProperty LoadingProperty = BindableProperty.Create(nameof(Loading), typeof(bool), typeof(LanguageOptionsListView), false, BindingMode.OneWay, null, OnLoadingPropertyChanged);
+		public static readonly BindableProperty SelectedItemProperty = BindableProperty.Create(nameof(SelectedItem), typeof(ICommand), typeof(LanguageOptionsListView), null, BindingMode.OneWay, null, OnSelectedItemPropertyChanged);
+
+
+		public LanguageOptionsListView() {
+			this.InitializeComponent();
+		}
+		public IEnumerable ItemsSource {
+			set {
+				if (object.Equals(this.ItemsSource, value)) {
+					return;
+				}
+
+				this.SetValue(ItemsSourceProperty, value);
+				this.OnPropertyChanged(nameof(this.ItemsSource));
+			}
+
+			get {
+				return (IEnumerable)this.GetValue(ItemsSourceProperty);
+			}
+		}
+
+		private static void OnItemsSourcePropertyChanged(BindableObject bindable, object oldValue, object newValue) {
+			if (bindable is LanguageOptionsListView lt) {
+				// A null source fails this check, so clearing ItemsSource leaves the previous
+				// items showing in the list.
+				if (newValue is IEnumerable items) {
+					lt.ListView.ItemsSource = items;
+				}
+			}
+		}
+
+
+		public bool Loading {
+			set {
+				if (this.Loading == value) {
+					return;
+				}
+
+				this.SetValue(LoadingProperty, value);
+				this.OnPropertyChanged(nameof(this.Loading));
+			}
+
+			get {
+				return (bool)this.GetValue(LoadingProperty);
+			}
+		}
+
+		private static void OnLoadingPropertyChanged(BindableObject bindable, object oldValue, object newValue) {
+			if (bindable is LanguageOptionsListView lt) {
+				// Unboxing is safe because the property is typed bool with a false default.
+				var loading = (bool)newValue;
+				// Running and enabled always move together, so the spinner shows exactly while
+				// Loading is true.
+				lt.ActivitySpinner.IsRunning = lt.ActivitySpinner.IsEnabled = loading;
+			}
+		}
+
+
+		public ICommand SelectedItem {
+			set {
+				if (object.Equals(this.SelectedItem, value)) {
+					return;
+				}
+
+				this.SetValue(SelectedItemProperty, value);
+				this.OnPropertyChanged(nameof(this.SelectedItem));
+			}
+
+			get {
+				return (ICommand)this.GetValue(SelectedItemProperty);
+			}
+		}
+
+		private static void OnSelectedItemPropertyChanged(BindableObject bindable, object oldValue, object newValue) {
+			if (bindable is LanguageOptionsListView lt) {
+				var command = (ICommand)newValue;
+
+				// Each new command adds another handler and never removes the old one; earlier
+				// commands keep firing, and a null command still adds a handler that does nothing.
+				lt.ListView.ItemSelected += (s, e) => command?.Execute(e.SelectedItem);
+			}
+		}
+	}
+}

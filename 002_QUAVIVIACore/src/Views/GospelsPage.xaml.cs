@@ -1,0 +1,20 @@
+using QUAVIVIA.Core.Controls;
+using QUAVIVIA.Core.StaticResources;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace QUAVIVIA.Core.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class GospelsPage : ASContentPage
+    {
+        /// <summary>
+        /// Code-behind only loads the XAML; study text, answers and commands all come from the
+        /// bound context.
+        /// </summary>
+        public GospelsPage()
+        {            
+            InitializeComponent();            
+        }
+    }
+}
