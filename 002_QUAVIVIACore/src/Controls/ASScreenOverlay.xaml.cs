@@ -9,9 +9,9 @@ namespace QUAVIVIA.Core.Controls
     [Preserve(AllMembers = true)]
     public partial class ASScreenOverlay : ContentView
     {
-        public static readonly BindableProperty ShadeProperty = BindableProperty.Create(propertyName: nameof(ASActivityIndicator.Shade), returnType: typeof(Color), declaringType: typeof(ASActivityIndicator), defaultValue: new Color(22, 22, 22), defaultBindingMode: BindingMode.OneWay, propertyChanged: OnShadePropertyChanged);
-        public static readonly BindableProperty OverlayOpacityProperty = BindableProperty.Create(propertyName: nameof(ASActivityIndicator.OverlayOpacity), returnType: typeof(double), declaringType: typeof(ASActivityIndicator), defaultValue: 0.75, defaultBindingMode: BindingMode.OneWay, propertyChanged: OnOverlayOpacityPropertyChanged);
-        public static readonly BindableProperty CloseCommandProperty = BindableProperty.Create(propertyName: nameof(ASActivityIndicator.CloseCommand), returnType: typeof(ICommand), declaringType: typeof(ASActivityIndicator), defaultBindingMode: BindingMode.OneWay, propertyChanged: OnCloseCommandPropertyChanged);
+        public static readonly BindableProperty ShadeProperty = BindableProperty.Create(propertyName: nameof(Shade), returnType: typeof(Color), declaringType: typeof(ASScreenOverlay), defaultValue: new Color(22, 22, 22), defaultBindingMode: BindingMode.OneWay, propertyChanged: OnShadePropertyChanged);
+        public static readonly BindableProperty OverlayOpacityProperty = BindableProperty.Create(propertyName: nameof(OverlayOpacity), returnType: typeof(double), declaringType: typeof(ASScreenOverlay), defaultValue: 0.75, defaultBindingMode: BindingMode.OneWay, propertyChanged: OnOverlayOpacityPropertyChanged);
+        public static readonly BindableProperty CloseCommandProperty = BindableProperty.Create(propertyName: nameof(CloseCommand), returnType: typeof(ICommand), declaringType: typeof(ASScreenOverlay), defaultBindingMode: BindingMode.OneWay, propertyChanged: OnCloseCommandPropertyChanged);
         public ASScreenOverlay()
         {
             this.InitializeComponent();

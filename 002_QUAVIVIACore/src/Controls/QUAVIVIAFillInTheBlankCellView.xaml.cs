@@ -261,7 +261,7 @@ namespace QUAVIVIA.Core.Controls {
         var charCount = 0;
 
         var lines = content._source
-          .Split(' ', StringSplitOptions.RemoveEmptyEntries)
+          .Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)
           .GroupBy(w => (charCount += w.Length + 1) / content._charsPerLine)
           .Select(g => string.Join(" ", g))
           .ToList();

@@ -16,6 +16,8 @@ namespace QUAVIVIA.Core.Effects
 
         public double DistanceY { get; set; }
 
+        public Color Color { get; set; }
+
         public LabelShadowEffect() : base($"{GroupName}.{Name}")
         {
         }

@@ -14,7 +14,7 @@ namespace QUAVIVIA.Core.Helpers
         /// </summary>
         private static Color RedColor = (Color)Xamarin.Forms.Application.Current.Resources["QUAVIVIARed"];
         private static Color PurpleColor = (Color)Xamarin.Forms.Application.Current.Resources["QUAVIVIAPurple"];
-        public static FormattedString FormatStringWithFontSizeAndCustomFonts(string source, int attFontSize, int fontSize, string boldFont, string italicFont, string regularFont, Action<String> action = null)
+        public static FormattedString FormatStringWithFontSizeAndCustomFonts(this string source, int attFontSize, int fontSize, string boldFont, string italicFont, string regularFont, Action<String> action = null)
         {
             var returnVal = new FormattedString();
             // The capturing group keeps each tagged run as its own piece. Empty pieces between

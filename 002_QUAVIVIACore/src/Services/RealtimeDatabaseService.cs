@@ -21,7 +21,7 @@ namespace QUAVIVIA.Core.Services
     {
         HttpClient client { get; set; }
         public string AuthKey { get { return string.Empty; } }
-        public string BaseURL { get { return "https://bible-study-db.example/"; } }
+        public string BaseURL { get { return Environment.GetEnvironmentVariable("REALTIME_DATABASE_URL") ?? "https://bible-study-db.example/"; } }
 
         public RealtimeDatabaseService()
         {

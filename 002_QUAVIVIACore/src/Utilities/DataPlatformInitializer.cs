@@ -4,7 +4,6 @@ using QUAVIVIA.Core;
 using QUAVIVIA.Core.Support.Enums;
 using QUAVIVIA.Core.ViewModels;
 using QUAVIVIA.Core.Services;
-using Prism.Services.Dialogs;
 using Plugin.Connectivity;
 using QUAVIVIA.Core.Interfaces;
 using System.Security.Principal;

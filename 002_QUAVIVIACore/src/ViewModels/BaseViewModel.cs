@@ -283,7 +283,7 @@ namespace QUAVIVIA.Core.ViewModels
         protected virtual Task SetupMenuItems() => throw new NotImplementedException("Must be implemented from inheriting class.");
 
         /// <summary>
-        /// Only the Settings and Contact sections call this, from LoadData.
+        /// Only the Settings, Acts and Acts2 sections call this, from LoadData.
         /// </summary>
         protected virtual Task PopulateViewModelData() => throw new NotImplementedException("Must be implemented from inheriting class.");
 
@@ -313,7 +313,8 @@ namespace QUAVIVIA.Core.ViewModels
                     switch (_appSectionEnum)
                     {
                         case AppSectionEnum.Settings:
-                        case AppSectionEnum.Contact:
+                        case AppSectionEnum.Acts:
+                        case AppSectionEnum.Acts2:
                             await PopulateViewModelData();
                             break;
                         case AppSectionEnum.Menu:

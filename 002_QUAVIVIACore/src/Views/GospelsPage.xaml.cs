@@ -1,5 +1,4 @@
 using QUAVIVIA.Core.Controls;
-using QUAVIVIA.Core.StaticResources;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -2,7 +2,6 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using QUAVIVIA.Core.Controls;
-using QUAVIVIA.Core.Data.Models;
 using QUAVIVIA.Core.ViewModels;
 
 namespace QUAVIVIA.Core.Views

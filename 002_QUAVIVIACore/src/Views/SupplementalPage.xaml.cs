@@ -1,6 +1,5 @@
 using QUAVIVIA.Core.ViewModels;
 using Prism.Commands;
-using Prism.Events;
 using Prism.Ioc;
 using Prism.Mvvm;
 using Prism.Navigation;
