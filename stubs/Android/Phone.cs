@@ -23,6 +23,7 @@ namespace Android
         readonly object _gate = new object();
         readonly List<Action<string>> _targets = new List<Action<string>>();
         readonly HashSet<Picker> _pickers = new HashSet<Picker>();
+        readonly List<string> _notes = new List<string>();
         Thread _thread;
         AlertArguments _alert;
         Picker _picker;
@@ -118,15 +119,10 @@ namespace Android
 
         internal void Open(Uri uri)
         {
-            if (uri.Scheme == "mailto")
-            {
-                var subject = uri.Query.StartsWith("?subject=") ? Uri.UnescapeDataString(uri.Query.Substring(9)) : string.Empty;
-                Show($"[mail] to: {Uri.UnescapeDataString(uri.AbsolutePath)} subject: {subject}");
-            }
-            else
-            {
-                Show($"[browser] {uri.OriginalString}");
-            }
+            var subject = uri.Query.StartsWith("?subject=") ? Uri.UnescapeDataString(uri.Query.Substring(9)) : string.Empty;
+            var line = uri.Scheme == "mailto" ? $"[mail] to: {Uri.UnescapeDataString(uri.OriginalString.Substring(7).Split('?')[0])} subject: {subject}" : $"[browser] {uri.OriginalString}";
+            _notes.Add(line);
+            Show(Screen + Environment.NewLine + line);
         }
 
         void WaitQuiet()
@@ -212,6 +208,10 @@ namespace Android
                 {
                     text.AppendLine($"  pick {i + 1}: {picker.Items[i]}{(i == picker.SelectedIndex ? " (chosen)" : string.Empty)}");
                 }
+            }
+            foreach (var note in _notes)
+            {
+                text.AppendLine(note);
             }
             if (_alert != null)
             {
@@ -316,7 +316,7 @@ namespace Android
                     var cells = ((IElementController)row).LogicalChildren.SelectMany(Lines).ToList();
                     if (cells.Count > 0)
                     {
-                        lines.Add(string.Concat(cells));
+                        lines.Add(string.Join(" ", cells.Select(cell => cell.Trim())));
                     }
                     break;
                 default:
@@ -336,6 +336,7 @@ namespace Android
         void Act(string command)
         {
             _acted = true;
+            _notes.Clear();
             var parts = command.Trim().Split(' ', 3);
             var number = parts.Length > 1 && int.TryParse(parts[1], out var n) ? n : 0;
             var main = Application.Current?.MainPage;

@@ -68,11 +68,18 @@ namespace RealtimeDatabase
                 {
                     return;
                 }
-                var body = Encoding.UTF8.GetBytes(Find(JToken.Parse(File.ReadAllText(_documentPath)), context.Request.Url.AbsolutePath).ToString(Newtonsoft.Json.Formatting.None));
-                context.Response.ContentType = "application/json";
-                context.Response.ContentLength64 = body.Length;
-                context.Response.OutputStream.Write(body, 0, body.Length);
-                context.Response.Close();
+                try
+                {
+                    var body = Encoding.UTF8.GetBytes(Find(JToken.Parse(File.ReadAllText(_documentPath)), context.Request.Url.AbsolutePath).ToString(Newtonsoft.Json.Formatting.None));
+                    context.Response.ContentType = "application/json";
+                    context.Response.ContentLength64 = body.Length;
+                    context.Response.OutputStream.Write(body, 0, body.Length);
+                    context.Response.Close();
+                }
+                catch (Exception ex) when (ex is HttpListenerException || ex is ObjectDisposedException || ex is IOException)
+                {
+                    Console.Error.WriteLine($"[realtime database] {ex.Message}");
+                }
             }
         }
 
