@@ -5,8 +5,8 @@ set -euo pipefail
 cd "$(dirname "$0")"
 port="${PORT:-5077}"
 export XDG_DATA_HOME="${PHONE_DATA:-$HOME/.quavivia-phone}"
-dotnet build stubs/Phone/Phone.csproj -v q -nologo -clp:ErrorsOnly >&2
-dotnet build stubs/RealtimeDatabase/RealtimeDatabase.csproj -v q -nologo -clp:ErrorsOnly >&2
+dotnet build stubs/Phone/Phone.csproj -v q -nologo -clp:"ErrorsOnly;NoSummary" >&2
+dotnet build stubs/RealtimeDatabase/RealtimeDatabase.csproj -v q -nologo -clp:"ErrorsOnly;NoSummary" >&2
 dotnet stubs/RealtimeDatabase/bin/Debug/net10.0/RealtimeDatabase.dll "$port" "${CONTENT:-stubs/RealtimeDatabase/content.json}" &
 server=$!
 trap 'kill $server 2>/dev/null' EXIT
