@@ -122,7 +122,6 @@ namespace Android
             var subject = uri.Query.StartsWith("?subject=") ? Uri.UnescapeDataString(uri.Query.Substring(9)) : string.Empty;
             var line = uri.Scheme == "mailto" ? $"[mail] to: {Uri.UnescapeDataString(uri.OriginalString.Substring(7).Split('?')[0])} subject: {subject}" : $"[browser] {uri.OriginalString}";
             _notes.Add(line);
-            Show(Screen + Environment.NewLine + line);
         }
 
         void WaitQuiet()
