@@ -1,6 +1,7 @@
 // Stands in for an Android phone: its main thread (a loop that runs posted work and async
 // continuations), its screen (the page on top printed as text whenever the main thread has been
-// idle for a moment after work) and its finger (commands read as lines of text).
+// idle for a moment after work) and its finger (commands read as lines of text, each once the app
+// has nothing left to do by itself).
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -31,7 +32,9 @@ namespace Android
         long _sent;
         long _handled;
         long _shown;
-        DateTime _lastWork = DateTime.UtcNow;
+        int _operations;
+        int _pending;
+        volatile bool _idle;
 
         public Phone(TextWriter screen) => _screen = screen;
 
@@ -45,6 +48,7 @@ namespace Android
         public void Start(Activity activity)
         {
             Current = this;
+            Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create);
             MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (page, alert) => _alert = alert);
             _thread = new Thread(Loop) { Name = "main", IsBackground = true };
             _thread.Start();
@@ -62,6 +66,7 @@ namespace Android
                 phone.WaitQuiet();
                 phone.Send(line);
             }
+            phone.WaitQuiet();
             phone.Stop();
         }
 
@@ -69,6 +74,7 @@ namespace Android
         {
             if (!_work.IsAddingCompleted)
             {
+                Interlocked.Increment(ref _pending);
                 _work.Add(work);
             }
         }
@@ -124,22 +130,27 @@ namespace Android
             _notes.Add(line);
         }
 
+        /// <summary>Waits until the screen printed after the last command is shown and the app has nothing
+        /// left to do by itself: no work queued or running, no async operation pending unless an alert waits.</summary>
         void WaitQuiet()
         {
-            while (_work.Count > 0 || DateTime.UtcNow - _lastWork < TimeSpan.FromMilliseconds(5 * IdleMilliseconds))
+            lock (_gate)
             {
-                Thread.Sleep(IdleMilliseconds);
+                while (_thread.IsAlive && !(Volatile.Read(ref _pending) == 0 && _idle && _shown >= Interlocked.Read(ref _sent) && (Volatile.Read(ref _operations) == 0 || _alert != null)))
+                {
+                    Monitor.Wait(_gate, IdleMilliseconds);
+                }
             }
         }
 
         void Loop()
         {
             SynchronizationContext.SetSynchronizationContext(new MainThreadContext(this));
-            var worked = false;
             while (!_work.IsCompleted)
             {
-                if (_work.TryTake(out var work, worked ? IdleMilliseconds : 1000))
+                if (_work.TryTake(out var work, _idle ? 1000 : IdleMilliseconds))
                 {
+                    _idle = false;
                     try
                     {
                         work();
@@ -148,13 +159,12 @@ namespace Android
                     {
                         Console.Error.WriteLine($"[crash] {ex}");
                     }
-                    worked = true;
-                    _lastWork = DateTime.UtcNow;
+                    Interlocked.Decrement(ref _pending);
                 }
-                else if (worked)
+                else if (!_idle)
                 {
-                    worked = false;
                     Render();
+                    _idle = true;
                 }
             }
         }
@@ -404,6 +414,10 @@ namespace Android
             }
 
             public override SynchronizationContext CreateCopy() => this;
+
+            public override void OperationStarted() => Interlocked.Increment(ref _phone._operations);
+
+            public override void OperationCompleted() => Interlocked.Decrement(ref _phone._operations);
         }
     }
 }
