@@ -47,6 +47,32 @@ namespace QUAVIVIA.Tests
             });
             session.Restart();
             session.WaitFor("Republished at version two.");
+
+            void VersionThree(JObject document)
+            {
+                SetPsalm(document, "Republished at version three.");
+                document["Version"]["Version"] = 3;
+            }
+            session.Publish(document =>
+            {
+                VersionThree(document);
+                SetPsalm(document, "A version three too long to download." + new string('.', 300000));
+            });
+            session.Restart();
+            session.WaitFor("!! alert: Database Error:");
+            session.Do("ok", "Republished at version two.");
+
+            session.Publish(document =>
+            {
+                VersionThree(document);
+                document.Remove("BibleVersionOptions");
+            });
+            session.Restart();
+            session.WaitFor("!! alert: Database Error:");
+            session.Do("ok", "(nextarrow)");
+            session.Publish(VersionThree);
+            session.Restart();
+            session.WaitFor("Republished at version three.");
         }
 
         [Fact]
@@ -57,7 +83,7 @@ namespace QUAVIVIA.Tests
             session.StopServer();
             session.Restart();
 
-            Assert.Contains("!! alert: Database Error:", session.WaitFor("!! alert"));
+            Assert.Contains("!! alert: Database Error: Status Code:", session.WaitFor("!! alert"));
             session.Do("ok", KjvPsalm);
         }
 

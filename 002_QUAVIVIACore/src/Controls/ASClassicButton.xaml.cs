@@ -389,7 +389,9 @@ namespace QUAVIVIA.Core.Controls
             var context = bindable as ASClassicButton;
             var command = newValue as ICommand;
 
-            // A null command attaches no recognizer.
+            // The earlier recognizer goes first, so a tap runs only the newest command, and a null
+            // command leaves none.
+            context?.Root.GestureRecognizers.Clear();
             if (context != null && command != null)
             {
                 var tapGestureRecognizer = new TapGestureRecognizer();

@@ -153,12 +153,13 @@ namespace QUAVIVIA.Core.Controls
 
         /// <summary>
         /// The tap handler captures the command instance passed in here and always calls it with a
-        /// null parameter. A null command attaches nothing.
+        /// null parameter. The earlier handler is removed first, so a null command leaves none.
         /// </summary>
         static void OnCommandPropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
             var control = bindable as ASIconButton;
             var command = newValue as ICommand;
+            control?.Root.GestureRecognizers.Clear();
             if (control != null && command != null)
             {
                 TapGestureRecognizer tapRecognizer = new TapGestureRecognizer();

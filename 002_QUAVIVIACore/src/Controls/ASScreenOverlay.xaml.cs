@@ -87,7 +87,9 @@ namespace QUAVIVIA.Core.Controls
             // recognizer already attached then finds a null CloseCommand and runs nothing.
             if (bindable is ASScreenOverlay content && newValue != null)
             {
-                // Add tap recognizer to the background layer to capture taps that close the overlay
+                // Add tap recognizer to the background layer to capture taps that close the overlay,
+                // in place of the one an earlier command added.
+                content.BackgroundLayer.GestureRecognizers.Clear();
                 content.BackgroundLayer.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command(() => content.OnBackgroundTapped()) });
             }
         }

@@ -11,6 +11,7 @@ namespace QUAVIVIA.Core.Controls {
 		public static readonly BindableProperty ItemsSourceProperty = BindableProperty.Create(nameof(ItemsSource), typeof(IEnumerable), typeof(LanguageOptionsListView), null, BindingMode.OneWay, null, OnItemsSourcePropertyChanged);
 		public static readonly BindableProperty LoadingProperty = BindableProperty.Create(nameof(Loading), typeof(bool), typeof(LanguageOptionsListView), false, BindingMode.OneWay, null, OnLoadingPropertyChanged);
 		public static readonly BindableProperty SelectedItemProperty = BindableProperty.Create(nameof(SelectedItem), typeof(ICommand), typeof(LanguageOptionsListView), null, BindingMode.OneWay, null, OnSelectedItemPropertyChanged);
+		private System.EventHandler<SelectedItemChangedEventArgs> _itemSelected;
 
 
 		public LanguageOptionsListView() {
@@ -33,11 +34,8 @@ namespace QUAVIVIA.Core.Controls {
 
 		private static void OnItemsSourcePropertyChanged(BindableObject bindable, object oldValue, object newValue) {
 			if (bindable is LanguageOptionsListView lt) {
-				// A null source fails this check, so clearing ItemsSource leaves the previous
-				// items showing in the list.
-				if (newValue is IEnumerable items) {
-					lt.ListView.ItemsSource = items;
-				}
+				// A null source clears the list.
+				lt.ListView.ItemsSource = newValue as IEnumerable;
 			}
 		}
 
@@ -87,9 +85,11 @@ namespace QUAVIVIA.Core.Controls {
 			if (bindable is LanguageOptionsListView lt) {
 				var command = (ICommand)newValue;
 
-				// Each new command adds another handler and never removes the old one; earlier
-				// commands keep firing, and a null command still adds a handler that does nothing.
-				lt.ListView.ItemSelected += (s, e) => command?.Execute(e.SelectedItem);
+				// Each new command's handler replaces the earlier one; a null command's handler does
+				// nothing.
+				lt.ListView.ItemSelected -= lt._itemSelected;
+				lt._itemSelected = (s, e) => command?.Execute(e.SelectedItem);
+				lt.ListView.ItemSelected += lt._itemSelected;
 			}
 		}
 	}

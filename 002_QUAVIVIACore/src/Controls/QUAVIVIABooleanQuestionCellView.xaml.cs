@@ -206,7 +206,8 @@ namespace QUAVIVIA.Core.Controls
             if (bindable is QUAVIVIABooleanQuestionCellView content && newValue != null)
             {
                 content.Reference.Text = ((ScriptureContent)newValue).Reference;
-                // Each non-null value adds another recognizer to Reference.
+                // Each non-null value replaces the recognizer on Reference.
+                content.Reference.GestureRecognizers.Clear();
                 content.Reference.GestureRecognizers.Add(new TapGestureRecognizer
                 {
                     Command = new Command(() => content.OnTitleClicked())
@@ -253,14 +254,14 @@ namespace QUAVIVIA.Core.Controls
             }
         }
         /// <summary>
-        /// newValue is a boxed bool and is never null, so any change of IsRhetorical stretches
-        /// Question across columns 1 to 3, over the radio column.
+        /// newValue is a boxed bool and is never null. True stretches Question across columns 1 to
+        /// 3, over the radio column; false gives it back its single column.
         /// </summary>
         static void OnIsRhetoricalPropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
             if (bindable is QUAVIVIABooleanQuestionCellView content && newValue != null)
             {
-                content.Question.SetValue(Grid.ColumnSpanProperty, 3);
+                content.Question.SetValue(Grid.ColumnSpanProperty, (bool)newValue ? 3 : 1);
             }
         }
     }

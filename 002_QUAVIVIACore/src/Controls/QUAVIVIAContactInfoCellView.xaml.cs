@@ -140,11 +140,10 @@ namespace QUAVIVIA.Core.Controls
             var cell = bindable as QUAVIVIAContactInfoCellView;
             if (cell != null)
             {
-                // The property is declared as IBaseModel, but the value must be a non-null
-                // StudyContent: any other model type fails this cast, and null fails on reading
-                // Value.
+                // The property is declared as IBaseModel, but the value must be a StudyContent:
+                // any other model type fails this cast. Null empties the label.
                 StudyContent obj = (StudyContent)newValue;
-                cell.TitleLabel.Text = obj.Value;
+                cell.TitleLabel.Text = obj?.Value;
             }
         }
 
@@ -155,7 +154,7 @@ namespace QUAVIVIA.Core.Controls
             {
                 // The same StudyContent rule as Title applies to Name.
                 StudyContent obj = (StudyContent)newValue;
-                cell.NameLabel.Text = obj.Value;
+                cell.NameLabel.Text = obj?.Value;
             }
         }
 
@@ -165,7 +164,7 @@ namespace QUAVIVIA.Core.Controls
             // The same StudyContent rule as Title applies, and here the cast and Value read run
             // before the view check.
             StudyContent obj = (StudyContent)newValue;
-            string value = obj.Value;
+            string value = obj?.Value;
 
             if (content != null)
             {
@@ -174,8 +173,10 @@ namespace QUAVIVIA.Core.Controls
                 if (!string.IsNullOrEmpty(value))
                 {
                     content.EmailLabel.Text = value;
+                    content.EmailLabel.IsVisible = true;
                     // The tap goes through OnEmailClicked, so the command and address are read
-                    // when tapped, not when the text was set.
+                    // when tapped, not when the text was set. It replaces any earlier recognizer.
+                    content.EmailLabel.GestureRecognizers.Clear();
                     content.EmailLabel.GestureRecognizers.Add(new TapGestureRecognizer
                     {
                         Command = new Command(() =>
@@ -205,7 +206,7 @@ namespace QUAVIVIA.Core.Controls
             // The same StudyContent rule as Title applies, checked before the view check, as for
             // Email.
             StudyContent obj = (StudyContent)newValue;
-            string value = obj.Value;
+            string value = obj?.Value;
 
             if (content != null)
             {
@@ -213,6 +214,8 @@ namespace QUAVIVIA.Core.Controls
                 if (!string.IsNullOrEmpty(value))
                 {
                     content.UrlLabel.Text = value;
+                    content.UrlLabel.IsVisible = true;
+                    content.UrlLabel.GestureRecognizers.Clear();
                     content.UrlLabel.GestureRecognizers.Add(new TapGestureRecognizer
                     {
                         Command = new Command(() => 

@@ -177,6 +177,8 @@ namespace QUAVIVIA.Core.Controls {
           // The value must be a ScriptureContent. Any other IBaseModel throws a cast exception,
           // which is caught and only logged.
           content.TitleOne.Text = ((ScriptureContent)newValue).Reference;
+          // A new value replaces the earlier recognizer, so a tap runs the command once.
+          content.TitleOne.GestureRecognizers.Clear();
           content.TitleOne.GestureRecognizers.Add(
             new TapGestureRecognizer {
               Command = new Command(() => {
@@ -199,6 +201,7 @@ namespace QUAVIVIA.Core.Controls {
           // continuation of the first title. "John 3:16" becomes ", 16". With no colon, IndexOf
           // returns -1 and the whole reference is shown.
           content.TitleTwo.Text = ", " + reference.Substring(reference.IndexOf(":") + 1);
+          content.TitleTwo.GestureRecognizers.Clear();
           content.TitleTwo.GestureRecognizers.Add(
             new TapGestureRecognizer {
               Command = new Command(() => {
@@ -297,7 +300,7 @@ namespace QUAVIVIA.Core.Controls {
               entry.Focused += Entry_Focused;
 
               var line2 = new BoxView() {
-                WidthRequest = entry.Width, // align the lines of layout with entry
+                WidthRequest = entry.WidthRequest, // align the lines of layout with entry
                 HeightRequest = 1,
                 BackgroundColor = Color.Black,
                 Margin = new Thickness(-5, 0, -5, 0)

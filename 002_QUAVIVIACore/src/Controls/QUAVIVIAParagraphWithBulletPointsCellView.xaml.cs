@@ -100,6 +100,8 @@ namespace QUAVIVIA.Core.Controls
                 // MARK: Header
                 content.Reference.Text = viewModel.Scriptures["Ac2_36-39"].Reference;
 
+                // Replaces the recognizer of an earlier view model, so a tap opens the passage once.
+                content.Reference.GestureRecognizers.Clear();
                 content.Reference.GestureRecognizers.Add(new TapGestureRecognizer()
                 {
                                                             Command = new Command(() => { content.OnTitleClicked("Ac2_36-39"); })

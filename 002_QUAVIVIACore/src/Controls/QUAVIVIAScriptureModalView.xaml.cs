@@ -85,6 +85,8 @@ namespace QUAVIVIA.Core.Controls
 					})
 				};
 
+				// Replaces the recognizer of an earlier command, so a tap closes once.
+				content.CloseButton.GestureRecognizers.Clear();
 				content.CloseButton.GestureRecognizers.Add(tap);
 			}
 		}

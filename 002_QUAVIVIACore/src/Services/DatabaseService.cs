@@ -83,11 +83,13 @@ namespace QUAVIVIA.Core.Services
 
                 if (refresh)
                 {
-                    // The old file is deleted first so the tables are rebuilt empty and rows are
-                    // not inserted twice.
+                    // The full database is downloaded first, so a failed download throws with the
+                    // local data still in place. Only then is the old file deleted, so the tables
+                    // are rebuilt empty and rows are not inserted twice.
+                    var databaseModel = await _urlService.GetFullDatabase();
                     _deviceStorageService.DeleteFile(_path);
 
-                    await CreateDatabaseAsync(onUnknownError);
+                    await CreateDatabaseAsync(onUnknownError, databaseModel);
                 }
                 else
                 {
@@ -203,13 +205,15 @@ namespace QUAVIVIA.Core.Services
                 await conn.CreateTableAsync<Answer>();
                 await conn.CreateTableAsync<ScriptureContent>();
 
-                // Version is a single record, so it uses InsertAsync; the rest are collections.
-                await conn.InsertAsync(databaseModel.Version);
                 await conn.InsertAllAsync(databaseModel.BibleVersionOptions);
                 await conn.InsertAllAsync(databaseModel.ScriptureContent);
                 await conn.InsertAllAsync(databaseModel.LanguageOptions);
                 await conn.InsertAllAsync(databaseModel.StudyContent);
                 await conn.InsertAllAsync(databaseModel.Answers);
+                // Version is a single record, so it uses InsertAsync; the rest are collections. It
+                // goes in last, so a database whose inserts stopped partway has no version record
+                // and is rebuilt at the next check.
+                await conn.InsertAsync(databaseModel.Version);
 
                 ((App)Xamarin.Forms.Application.Current).DatabaseChecked = true;
             }

@@ -32,8 +32,8 @@ namespace QUAVIVIA.Core.Services
         }
 
         /// <summary>
-        /// Returns the response body on success and a short message string otherwise, so the caller
-        /// gets text in both cases.
+        /// Returns the response body on success and otherwise throws a TitledException with a short
+        /// message, so an error never reaches the caller as content.
         /// </summary>
         private async Task<string> PostAuthorizedRequest(Uri uri)
         {
@@ -42,7 +42,7 @@ namespace QUAVIVIA.Core.Services
             if (!CrossConnectivity.Current.IsConnected)
             {
                 MessagingCenter.Send(this, "NetworkDown");
-                return "No Connection";
+                throw new TitledException("Error", "No Connection");
             }
 
             HttpResponseMessage response = null;
@@ -101,8 +101,8 @@ namespace QUAVIVIA.Core.Services
                 result = new Tuple<string, TitledException>(null, new TitledException("Error", $"Status Code: {response?.StatusCode}\nContent:{response?.Content}"));
             }
 
-            // An error message takes precedence over any content.
-            return result.Item2 != null ? result.Item2.Message : result.Item1;
+            // An error takes precedence over any content.
+            return result.Item2 != null ? throw result.Item2 : result.Item1;
         }
 
         /// <summary>

@@ -343,10 +343,8 @@ namespace QUAVIVIA.Core.ViewModels
             Func<Answer, bool> answerPredicate = x => x.ParentId == _bibleOptionId && x.AppPage == (int)_appSectionEnum;
             List<Answer> answerRecords = DatabaseService.GetRecordsWithCondition(answerPredicate);
             Answers = answerRecords.ToDictionary(f => f.Key, f => f);
-            // The callback is started but not awaited, so the returned task completes before the
-            // async setup finishes.
-            complete();
-            return Task.CompletedTask;
+            // The callback's task is returned, so the caller awaits the setup and sees its errors.
+            return complete();
         }
 
         protected async void OnPreviousPageCommand()

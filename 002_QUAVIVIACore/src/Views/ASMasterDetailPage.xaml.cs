@@ -19,9 +19,10 @@ namespace QUAVIVIA.Core.Views
         {
             base.OnBindingContextChanged();
 
-            // The cast throws if the binding context is another type, and a null context makes the
-            // next line throw.
-            var viewModel = (ASMasterDetailViewModel)BindingContext;
+            // A null context or one of another type leaves the menu as it is.
+            var viewModel = BindingContext as ASMasterDetailViewModel;
+            if (viewModel == null)
+                return;
 
             viewModel.PropertyChanged += (sender, args) =>
             {
@@ -33,8 +34,9 @@ namespace QUAVIVIA.Core.Views
                 BuildMenu(vm.MenuItems);
             };
 
-            // An empty menu is skipped here; a later MenuItems change still rebuilds it.
-            if (viewModel.MenuItems.Any())
+            // An empty menu, or none when there was no study text to build it from, is skipped
+            // here; a later MenuItems change still rebuilds it.
+            if (viewModel.MenuItems?.Any() == true)
             {
                 BuildMenu(viewModel.MenuItems);
             }
