@@ -106,7 +106,7 @@ namespace QUAVIVIA.Core.ViewModels
         public System.Windows.Input.ICommand OpenUrlCommand { get; }
         public System.Windows.Input.ICommand OpenEmailCommand { get; }
 
-        private int _languageOptionID { get; }
+        private int _languageOptionId { get; }
         private int _bibleOptionId { get; }
         private AppSectionEnum _appSectionEnum { get; }
 
@@ -160,8 +160,8 @@ namespace QUAVIVIA.Core.ViewModels
             _aggregatedServices = aggregatedServices;
             // Language and Bible version are read once, at construction; changing a preference
             // later does not affect a view model that already exists.
-            _languageOptionID = Preferences.Get("SelectedLanguageKey", 0);
-            _bibleOptionId = Preferences.Get("SelectedBibleVersionKey", 0);
+            _languageOptionId = Preferences.Get(AppConstants.SelectedLanguageKey, AppConstants.DefaultLanguageId);
+            _bibleOptionId = Preferences.Get(AppConstants.SelectedBibleVersionKey, AppConstants.DefaultBibleVersionId);
             _appSectionEnum = appSectionEnum;
 
             NextPageCommand = new DelegateCommand(OnNextPageCommand);
@@ -332,7 +332,7 @@ namespace QUAVIVIA.Core.ViewModels
         /// </summary>
         protected virtual Task LoadPageData(Func<Task> complete)
         {
-            Func<StudyContent, bool> studyPredicate = x => x.ParentId == _languageOptionID && x.AppPage == (int)_appSectionEnum;
+            Func<StudyContent, bool> studyPredicate = x => x.ParentId == _languageOptionId && x.AppPage == (int)_appSectionEnum;
             List<StudyContent> studyRecords = DatabaseService.GetRecordsWithCondition(studyPredicate);
             StudyContent = studyRecords.ToDictionary(f => f.Key, f => f);
 

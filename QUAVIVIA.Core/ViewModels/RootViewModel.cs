@@ -1,3 +1,4 @@
+using QUAVIVIA.Core.Helpers;
 using QUAVIVIA.Core.Interfaces;
 using QUAVIVIA.Core.Support.Enums;
 using Prism.Navigation;
@@ -11,24 +12,20 @@ namespace QUAVIVIA.Core.ViewModels
     /// </summary>
     public class RootViewModel : BaseViewModel, INavigationAware
     {
-        private const int DefaultBibleVersionValue = 0;
-        private const int DefaultLanguageValue = 0;
-
-
         public RootViewModel(IAggregatedServices aggregatedServices) : base(aggregatedServices, AppSectionEnum.Root)
         {
             // The default of -1 means "not set". Any negative stored value is replaced with 0, so
             // later pages that read it always get a value of 0 or more.
-            var biblePref = Preferences.Get("SelectedBibleVersionKey", -1);
+            var biblePref = Preferences.Get(AppConstants.SelectedBibleVersionKey, -1);
             if (biblePref < 0) // incase something goes wrong with the set pref of null or < 0
             {
-                Preferences.Set("SelectedBibleVersionKey", DefaultBibleVersionValue);
+                Preferences.Set(AppConstants.SelectedBibleVersionKey, AppConstants.DefaultBibleVersionId);
             }
 
-            var langPref = Preferences.Get("SelectedLanguageKey", -1);
+            var langPref = Preferences.Get(AppConstants.SelectedLanguageKey, -1);
             if (langPref < 0) // incase something goes wrong with the set pref of null or < 0
             {
-                Preferences.Set("SelectedLanguageKey", DefaultLanguageValue);
+                Preferences.Set(AppConstants.SelectedLanguageKey, AppConstants.DefaultLanguageId);
             }
         }
 

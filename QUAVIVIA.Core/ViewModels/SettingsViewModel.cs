@@ -1,3 +1,4 @@
+using QUAVIVIA.Core.Helpers;
 using QUAVIVIA.Core.Models;
 using QUAVIVIA.Core.Support.Enums;
 using System;
@@ -82,7 +83,7 @@ namespace QUAVIVIA.Core.ViewModels
         /// </summary>
         protected override Task LoadPageData(Func<Task> complete)
         {
-            var languageId = Preferences.Get("SelectedLanguageKey", 0);
+            var languageId = Preferences.Get(AppConstants.SelectedLanguageKey, AppConstants.DefaultLanguageId);
             // Only language options whose ParentId matches the saved language are listed.
             Func<LanguageOption, bool> predicate = (x) =>
             {
@@ -95,7 +96,7 @@ namespace QUAVIVIA.Core.ViewModels
             SelectedLanguage = languages.Where(x =>  x.Id == languageId).FirstOrDefault();
             RaisePropertyChanged(() => Languages);
 
-            var bibleVersionId = Preferences.Get("SelectedBibleVersionKey", 0);
+            var bibleVersionId = Preferences.Get(AppConstants.SelectedBibleVersionKey, AppConstants.DefaultBibleVersionId);
             var bibles = DatabaseService.GetRecords<BibleVersionOption>();
             Bibles = bibles.OrderBy(x => x.Key).ToList();
             SelectedBible = bibles.Where(x => x.Id == bibleVersionId).FirstOrDefault();
@@ -167,7 +168,7 @@ namespace QUAVIVIA.Core.ViewModels
                 _selectedLanguage = value;
                 OnPropertyChanged();
                 // Persists the choice so LoadPageData can restore it the next time the page loads.
-                Preferences.Set("SelectedLanguageKey", value.Id);
+                Preferences.Set(AppConstants.SelectedLanguageKey, value.Id);
                 RaisePropertyChanged(() => SelectedLanguage);
             }
         }
@@ -211,7 +212,7 @@ namespace QUAVIVIA.Core.ViewModels
 
                 _selectedBible = value;
                 OnPropertyChanged();
-                Preferences.Set("SelectedBibleVersionKey", value.Id);
+                Preferences.Set(AppConstants.SelectedBibleVersionKey, value.Id);
                 RaisePropertyChanged(() => SelectedBible);
             }
         }
