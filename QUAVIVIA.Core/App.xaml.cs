@@ -27,20 +27,20 @@ namespace QUAVIVIA.Core
             public const string IOS = "YOUR_IOS_APPCENTER_SECRET";
         }
 
-        private bool bo;
+        private bool _databaseChecked;
 
         public bool DatabaseChecked
         {
             get
             {
-                return bo;
+                return _databaseChecked;
             }
             set
             {
                 // Raises the change notification only when the value actually changes.
-                if (bo != value)
+                if (_databaseChecked != value)
                 {
-                    bo = value;
+                    _databaseChecked = value;
                     OnPropertyChanged("DatabaseChecked");
                 }
             }

@@ -19,12 +19,12 @@ namespace QUAVIVIA.Core.Services
     public class DatabaseService : IDatabaseService
     {
         IDeviceStorageService _deviceStorageService { get; }
-        IRealtimeDatabaseService _urlService { get; }
+        IRealtimeDatabaseService _realtimeDatabaseService { get; }
 
-        public DatabaseService(IDeviceStorageService deviceStorageService, IRealtimeDatabaseService uRLService)
+        public DatabaseService(IDeviceStorageService deviceStorageService, IRealtimeDatabaseService realtimeDatabaseService)
         {
             _deviceStorageService = deviceStorageService;
-            _urlService = uRLService;
+            _realtimeDatabaseService = realtimeDatabaseService;
         }
 
         string _path => _deviceStorageService.GetDatabaseFileLocation();
@@ -71,7 +71,7 @@ namespace QUAVIVIA.Core.Services
                     }
                     else
                     {
-                        DatabaseInfoModel remoteVersion = await _urlService.GetRemoteDatabaseVersion();
+                        DatabaseInfoModel remoteVersion = await _realtimeDatabaseService.GetRemoteDatabaseVersion();
                         // Only a strictly newer remote version triggers a rebuild; an equal or
                         // older one keeps local data.
                         if (remoteVersion.Version > localVersion.Version)
@@ -86,7 +86,7 @@ namespace QUAVIVIA.Core.Services
                     // The full database is downloaded first, so a failed download throws with the
                     // local data still in place. Only then is the old file deleted, so the tables
                     // are rebuilt empty and rows are not inserted twice.
-                    var databaseModel = await _urlService.GetFullDatabase();
+                    var databaseModel = await _realtimeDatabaseService.GetFullDatabase();
                     _deviceStorageService.DeleteFile(_path);
 
                     await CreateDatabaseAsync(onUnknownError, databaseModel);
@@ -191,7 +191,7 @@ namespace QUAVIVIA.Core.Services
         {
             if (databaseModel == null)
             {
-                databaseModel = await _urlService.GetFullDatabase();
+                databaseModel = await _realtimeDatabaseService.GetFullDatabase();
             }
             
             SQLiteAsyncConnection conn = new SQLiteAsyncConnection(_path, true);

@@ -35,7 +35,7 @@ namespace QUAVIVIA.Core.Services
         /// Returns the response body on success and otherwise throws a TitledException with a short
         /// message, so an error never reaches the caller as content.
         /// </summary>
-        private async Task<string> PostAuthorizedRequest(Uri uri)
+        private async Task<string> GetAuthorizedRequest(Uri uri)
         {
             // When offline, no request is made. Subscribers to "NetworkDown" on MessagingCenter
             // are notified, with this service as the sender.
@@ -126,8 +126,8 @@ namespace QUAVIVIA.Core.Services
         // Database Info 
         public async Task<DatabaseInfoModel> GetRemoteDatabaseVersion()
         {
-            var uri = new Uri(BaseURL + $"/Version/.json");
-            string contentResult = await PostAuthorizedRequest(uri);
+            var uri = new Uri(BaseURL + "/Version/.json");
+            string contentResult = await GetAuthorizedRequest(uri);
 
             DatabaseInfoModel info = new DatabaseInfoModel();
             // This int.MaxValue default only survives when no result string comes back.
@@ -142,8 +142,8 @@ namespace QUAVIVIA.Core.Services
         // Language Options
         public async Task<List<LanguageOption>> GetAllLanguageOptions()
         {
-            var uri = new Uri(BaseURL + $"/LanguageOptions/.json");
-            string contentResult = await PostAuthorizedRequest(uri);
+            var uri = new Uri(BaseURL + "/LanguageOptions/.json");
+            string contentResult = await GetAuthorizedRequest(uri);
 
             var languageOptions = new List<LanguageOption>();
             if (contentResult != null)
@@ -170,78 +170,78 @@ namespace QUAVIVIA.Core.Services
         // Study Content 
         public async Task<List<StudyContent>> GetAllStudyContent()
         {
-            var uri = new Uri(BaseURL + $"/StudyContent/.json");
-            string contentResult = await PostAuthorizedRequest(uri);
+            var uri = new Uri(BaseURL + "/StudyContent/.json");
+            string contentResult = await GetAuthorizedRequest(uri);
 
-            var scripture = new List<StudyContent>();
+            var studyContent = new List<StudyContent>();
             if (contentResult != null)
             {
                 var content = JsonConvert.DeserializeObject<List<StudyContentModel>>(contentResult);
                 if (content != null)
                 {
 
-                    foreach (var languageOption in content)
+                    foreach (var group in content)
                     {
-                        var id = languageOption.Id;
-                        var bibleVersionId = languageOption.LanguageOptionId;
+                        var id = group.Id;
+                        var languageOptionId = group.LanguageOptionId;
                         // Every item takes the group Id as its Id and the group's LanguageOptionId
                         // as its ParentId, replacing whatever values the item had.
-                        foreach (var item in languageOption.Items)
+                        foreach (var item in group.Items)
                         {
                             item.Id = id;
-                            item.ParentId = bibleVersionId;
-                            scripture.Add(item);
+                            item.ParentId = languageOptionId;
+                            studyContent.Add(item);
                         }
                     }
                 }
             }
-            return scripture;
+            return studyContent;
         }
 
         public async Task<List<StudyContent>> GetStudyContentById(int languageId)
         {
             // Fetches a single group keyed by languageId. The response is one object, not a list.
-            var uri = new Uri($"{BaseURL}/{"StudyContent"}/{languageId}/.json");
-            string contentResult = await PostAuthorizedRequest(uri);
+            var uri = new Uri($"{BaseURL}/StudyContent/{languageId}/.json");
+            string contentResult = await GetAuthorizedRequest(uri);
 
-            var scripture = new List<StudyContent>();
+            var studyContent = new List<StudyContent>();
             if (contentResult != null)
             {
                 var content = JsonConvert.DeserializeObject<StudyContentModel>(contentResult);
                 if (content != null)
                 {
                     var id = content.Id;
-                    var bibleVersionId = content.LanguageOptionId;
+                    var languageOptionId = content.LanguageOptionId;
                     foreach (var item in content.Items)
                     {
                         item.Id = id;
-                        item.ParentId = bibleVersionId;
-                        scripture.Add(item);
+                        item.ParentId = languageOptionId;
+                        studyContent.Add(item);
                     }
                 }
             }
 
-            return scripture;
+            return studyContent;
         }
 
         // Bible Version
         public async Task<List<BibleVersionOption>> GetAllBibleVersionOptions()
         {
-            var uri = new Uri(BaseURL + $"/BibleVersionOptions/.json");
-            string contentResult = await PostAuthorizedRequest(uri);
+            var uri = new Uri(BaseURL + "/BibleVersionOptions/.json");
+            string contentResult = await GetAuthorizedRequest(uri);
 
-            var bibleversionOptions = new List<BibleVersionOption>();
+            var bibleVersionOptions = new List<BibleVersionOption>();
             // Version options arrive as a flat list, so no regrouping is done.
             if (contentResult != null)
-                bibleversionOptions = JsonConvert.DeserializeObject<List<BibleVersionOption>>(contentResult);
-            return bibleversionOptions;
+                bibleVersionOptions = JsonConvert.DeserializeObject<List<BibleVersionOption>>(contentResult);
+            return bibleVersionOptions;
         }
 
         // Scripture all
         public async Task<List<ScriptureContent>> GetAllScriptureContent()
         {
-            var uri = new Uri(BaseURL + $"/ScriptureContent/.json");
-            string contentResult = await PostAuthorizedRequest(uri);
+            var uri = new Uri(BaseURL + "/ScriptureContent/.json");
+            string contentResult = await GetAuthorizedRequest(uri);
 
             var scripture = new List<ScriptureContent>();
             if (contentResult != null)
@@ -249,13 +249,13 @@ namespace QUAVIVIA.Core.Services
                 var content = JsonConvert.DeserializeObject<List<ScriptureContentModel>>(contentResult);
                 if (content != null)
                 {
-                    foreach (var languageOption in content)
+                    foreach (var group in content)
                     {
-                        var id = languageOption.Id;
-                        var bibleVersionId = languageOption.BibleVersionOptionId;
+                        var id = group.Id;
+                        var bibleVersionId = group.BibleVersionOptionId;
                         // Every item takes the group Id as its Id and the group's
                         // BibleVersionOptionId as its ParentId.
-                        foreach (var item in languageOption.Items)
+                        foreach (var item in group.Items)
                         {
                             item.Id = id;
                             item.ParentId = bibleVersionId;
@@ -272,8 +272,8 @@ namespace QUAVIVIA.Core.Services
         public async Task<List<ScriptureContent>> GetScriptureContentByBibleVersionId(int bibleVersionId)
         {
             // Fetches only the group stored under bibleVersionId, as a single object.
-            var uri = new Uri($"{BaseURL}/{"ScriptureContent"}/{bibleVersionId}/.json");
-            string contentResult = await PostAuthorizedRequest(uri);
+            var uri = new Uri($"{BaseURL}/ScriptureContent/{bibleVersionId}/.json");
+            string contentResult = await GetAuthorizedRequest(uri);
 
             var scripture = new List<ScriptureContent>();
             if (contentResult != null)
@@ -297,9 +297,9 @@ namespace QUAVIVIA.Core.Services
         // Answers all
         public async Task<List<Answer>> GetAllAnswers()
         {
-            var uri = new Uri(BaseURL + $"/Answers/.json");
+            var uri = new Uri(BaseURL + "/Answers/.json");
 
-            string contentResult = await PostAuthorizedRequest(uri);
+            string contentResult = await GetAuthorizedRequest(uri);
 
             var answers = new List<Answer>();
             if (contentResult != null)
@@ -307,13 +307,13 @@ namespace QUAVIVIA.Core.Services
                 var content = JsonConvert.DeserializeObject<List<AnswerModel>>(contentResult);
                 if (content != null)
                 {
-                    foreach (var answer in content)
+                    foreach (var group in content)
                     {
-                        var id = answer.Id;
-                        var bibleVersionId = answer.BibleVersionOptionId;
+                        var id = group.Id;
+                        var bibleVersionId = group.BibleVersionOptionId;
                         // Every answer takes the group Id as its Id and the group's
                         // BibleVersionOptionId as its ParentId.
-                        foreach (var item in answer.Items)
+                        foreach (var item in group.Items)
                         {
                             item.Id = id;
                             item.ParentId = bibleVersionId;
@@ -329,8 +329,8 @@ namespace QUAVIVIA.Core.Services
         public async Task<List<Answer>> GetAnswersByBibleVersionId(int bibleVersionId)
         {
             // Fetches only the answers group stored under bibleVersionId, as a single object.
-            var uri = new Uri($"{BaseURL}/{"Answers"}/{bibleVersionId}/.json");
-            string contentResult = await PostAuthorizedRequest(uri);
+            var uri = new Uri($"{BaseURL}/Answers/{bibleVersionId}/.json");
+            string contentResult = await GetAuthorizedRequest(uri);
 
             var answers = new List<Answer>();
             if (contentResult != null)
