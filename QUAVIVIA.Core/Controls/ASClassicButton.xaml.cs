@@ -386,22 +386,22 @@ namespace QUAVIVIA.Core.Controls
 
         private static void OnCommandPropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
-            var context = bindable as ASClassicButton;
+            var control = bindable as ASClassicButton;
             var command = newValue as ICommand;
 
             // The earlier recognizer goes first, so a tap runs only the newest command, and a null
             // command leaves none.
-            context?.Root.GestureRecognizers.Clear();
-            if (context != null && command != null)
+            control?.Root.GestureRecognizers.Clear();
+            if (control != null && command != null)
             {
                 var tapGestureRecognizer = new TapGestureRecognizer();
                 // The parameter is read when the tap happens, not when the command is bound. A
                 // later CommandParameter change applies without rebinding. The command itself is
                 // the one captured here.
-                tapGestureRecognizer.Tapped += (s, e) => command?.Execute(context.CommandParameter);
+                tapGestureRecognizer.Tapped += (s, e) => command?.Execute(control.CommandParameter);
                 // The recognizer sits on the outer frame, so a tap on the border, inner frame or
                 // label all run the command.
-                context.Root.GestureRecognizers.Add(tapGestureRecognizer);
+                control.Root.GestureRecognizers.Add(tapGestureRecognizer);
             }
         }
 

@@ -67,8 +67,8 @@ namespace QUAVIVIA.Core.Controls
         /// </summary>
         static void OnShadePropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
-            if (bindable is ASScreenOverlay indicator)
-                indicator.BackgroundColor = (Color)newValue;
+            if (bindable is ASScreenOverlay overlay)
+                overlay.BackgroundColor = (Color)newValue;
         }
 
         /// <summary>
@@ -77,9 +77,9 @@ namespace QUAVIVIA.Core.Controls
         /// </summary>
         static void OnOverlayOpacityPropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
-            var indicator = (ASScreenOverlay)bindable;
-            if (indicator != null)
-                indicator.Opacity = (double)newValue;
+            var overlay = (ASScreenOverlay)bindable;
+            if (overlay != null)
+                overlay.Opacity = (double)newValue;
         }
         static void OnCloseCommandPropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {

@@ -33,9 +33,9 @@ namespace QUAVIVIA.Core.Controls {
 		}
 
 		private static void OnItemsSourcePropertyChanged(BindableObject bindable, object oldValue, object newValue) {
-			if (bindable is LanguageOptionsListView lt) {
+			if (bindable is LanguageOptionsListView view) {
 				// A null source clears the list.
-				lt.ListView.ItemsSource = newValue as IEnumerable;
+				view.ListView.ItemsSource = newValue as IEnumerable;
 			}
 		}
 
@@ -56,12 +56,12 @@ namespace QUAVIVIA.Core.Controls {
 		}
 
 		private static void OnLoadingPropertyChanged(BindableObject bindable, object oldValue, object newValue) {
-			if (bindable is LanguageOptionsListView lt) {
+			if (bindable is LanguageOptionsListView view) {
 				// Unboxing is safe because the property is typed bool with a false default.
 				var loading = (bool)newValue;
 				// Running and enabled always move together, so the spinner shows exactly while
 				// Loading is true.
-				lt.ActivitySpinner.IsRunning = lt.ActivitySpinner.IsEnabled = loading;
+				view.ActivitySpinner.IsRunning = view.ActivitySpinner.IsEnabled = loading;
 			}
 		}
 
@@ -82,14 +82,14 @@ namespace QUAVIVIA.Core.Controls {
 		}
 
 		private static void OnSelectedItemPropertyChanged(BindableObject bindable, object oldValue, object newValue) {
-			if (bindable is LanguageOptionsListView lt) {
+			if (bindable is LanguageOptionsListView view) {
 				var command = (ICommand)newValue;
 
 				// Each new command's handler replaces the earlier one; a null command's handler does
 				// nothing.
-				lt.ListView.ItemSelected -= lt._itemSelected;
-				lt._itemSelected = (s, e) => command?.Execute(e.SelectedItem);
-				lt.ListView.ItemSelected += lt._itemSelected;
+				view.ListView.ItemSelected -= view._itemSelected;
+				view._itemSelected = (s, e) => command?.Execute(e.SelectedItem);
+				view.ListView.ItemSelected += view._itemSelected;
 			}
 		}
 	}

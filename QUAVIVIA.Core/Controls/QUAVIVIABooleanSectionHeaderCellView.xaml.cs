@@ -72,7 +72,7 @@ namespace QUAVIVIA.Core.Controls
         private static void OnHeaderPropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
             var cell = bindable as QUAVIVIABooleanSectionHeaderCellView;
-            var content = (QUAVIVIA.Core.Models.StudyContent)newValue;
+            var content = (StudyContent)newValue;
            
             // A null value skips the update, so the label keeps its previous text instead of
             // clearing. The cast above gives null for null input, so content is read only after
@@ -87,7 +87,7 @@ namespace QUAVIVIA.Core.Controls
         private static void OnDetailPropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
             var cell = bindable as QUAVIVIABooleanSectionHeaderCellView;
-            var content = (QUAVIVIA.Core.Models.StudyContent)newValue;
+            var content = (StudyContent)newValue;
             
             // As with the header, a null Detail leaves the last text in place.
             if (cell != null && newValue != null)

@@ -79,7 +79,7 @@ namespace QUAVIVIA.Core.Controls
             // Spans are rebuilt only once both values are set, so Prefix and Detail may bind in
             // either order and whichever arrives second draws the text. If either is null, the
             // label keeps its previous text.
-            if (control.Detail is StudyContent detailValue && newValue is StudyContent)
+            if (control.Detail is StudyContent && newValue is StudyContent)
                 control.SetSpans();
         }
 
@@ -87,7 +87,7 @@ namespace QUAVIVIA.Core.Controls
         {
             var control = bindable as QUAVIVIADoYouBelieveCellView;
 
-            if (control.Prefix is StudyContent prefixValue && newValue is StudyContent)
+            if (control.Prefix is StudyContent && newValue is StudyContent)
                 control.SetSpans();
         }
 

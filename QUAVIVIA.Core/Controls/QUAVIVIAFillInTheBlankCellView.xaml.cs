@@ -270,7 +270,7 @@ namespace QUAVIVIA.Core.Controls {
           .ToList();
         foreach (var line in lines) {
           // IMPORTANT: don't pad the line or bad things happen to the padding above/below
-          var sl = new StackLayout {
+          var lineLayout = new StackLayout {
             Orientation = StackOrientation.Horizontal, Padding = 0, Margin = 0,
             HorizontalOptions = LayoutOptions.Start, VerticalOptions = LayoutOptions.Center
           };
@@ -299,7 +299,7 @@ namespace QUAVIVIA.Core.Controls {
               entry.TextChanged += content.Entry_TextChanged;
               entry.Focused += Entry_Focused;
 
-              var line2 = new BoxView() {
+              var underline = new BoxView() {
                 WidthRequest = entry.WidthRequest, // align the lines of layout with entry
                 HeightRequest = 1,
                 BackgroundColor = Color.Black,
@@ -310,24 +310,24 @@ namespace QUAVIVIA.Core.Controls {
                 Orientation = StackOrientation.Vertical, Padding = 0, Spacing = 0
               };
               stackLayout.Children.Add(entry);
-              stackLayout.Children.Add(line2);
-              sl.Children.Add(stackLayout);
+              stackLayout.Children.Add(underline);
+              lineLayout.Children.Add(stackLayout);
 
               if (word.EndsWith(", ")) {
-                sl.Children.Add(
+                lineLayout.Children.Add(
                   new Label {
                     Text = ", ", FontSize = content._fontSize, FontFamily = "Lato-Regular", Margin = 0
                   });
               }
             }
             else
-              sl.Children.Add(
+              lineLayout.Children.Add(
                 new Label {
                   Text = word, FontSize = content._fontSize, FontFamily = "Lato-Regular", TextColor = Color.Black,
                   Margin = 0
                 });
           }
-          content.QuestionLayout.Children.Add(sl);
+          content.QuestionLayout.Children.Add(lineLayout);
         }
         // If rendering throws before this point, the layout keeps its previous visibility, which
         // is hidden on the first render.

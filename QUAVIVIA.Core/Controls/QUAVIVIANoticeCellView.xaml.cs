@@ -64,8 +64,8 @@ namespace QUAVIVIA.Core.Controls
                 var viewModel = (NoticeCellViewModel)newValue;
                 // The view model must supply entries under each of these keys.
                 view.NoticeTitle.Text = viewModel.StudyContents["NoticeTitle"].Value;
-                var formatedString = Helpers.StringToFormattedStringConverter.FormatStringWithFontSizeAndCustomFonts(viewModel.StudyContents["NoticeP1"].Value, (int)view._fontSize, (int)view._fontSize, "Lato-Bold", "Lato-Italic", "Lato-Regular", view._viewScriptureAction);
-                view.P1.FormattedText = formatedString;
+                var formattedString = Helpers.StringToFormattedStringConverter.FormatStringWithFontSizeAndCustomFonts(viewModel.StudyContents["NoticeP1"].Value, (int)view._fontSize, (int)view._fontSize, "Lato-Bold", "Lato-Italic", "Lato-Regular", view._viewScriptureAction);
+                view.P1.FormattedText = formattedString;
                 view.P2.Text = viewModel.StudyContents["NoticeP2"].Value;
                 view.P2.FontSize = view._fontSize;
                 view.P3.Text = viewModel.StudyContents["NoticeP3"].Value;

@@ -116,42 +116,42 @@ namespace QUAVIVIA.Core.Controls
 
         static void OnHeaderPropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
-            var sender = bindable as QUAVIVIAResponsiveScriptureCellView;
-            var param = (StudyContent)newValue;
+            var view = bindable as QUAVIVIAResponsiveScriptureCellView;
+            var studyContent = (StudyContent)newValue;
 
             // A null value leaves the previous header text in place.
-            if (sender != null && newValue != null)
+            if (view != null && newValue != null)
             {
-                sender.HeaderLabel.Text = param.Value;
+                view.HeaderLabel.Text = studyContent.Value;
             }
         }
 
         static void OnDetailPropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
-            var sender = bindable as QUAVIVIAResponsiveScriptureCellView;
-            var param = (StudyContent)newValue;
+            var view = bindable as QUAVIVIAResponsiveScriptureCellView;
+            var studyContent = (StudyContent)newValue;
 
             // A null value keeps the previously formatted body.
-            if (sender != null && newValue != null)
+            if (view != null && newValue != null)
             {
                 // The formatted text is built from _fontSize, which the constructor has already
                 // set before any binding can assign Detail.
-                FormattedString formattedString = StringToFormattedStringConverter.FormatStringWithFontSizeAndCustomFonts(param.Value, (int)sender._fontSize, (int)sender._fontSize, "Lato-Bold", "Lato-Italic", "Lato-Regular", sender._viewScriptureAction);
-                sender.DetailLabel.FormattedText = formattedString;
+                FormattedString formattedString = StringToFormattedStringConverter.FormatStringWithFontSizeAndCustomFonts(studyContent.Value, (int)view._fontSize, (int)view._fontSize, "Lato-Bold", "Lato-Italic", "Lato-Regular", view._viewScriptureAction);
+                view.DetailLabel.FormattedText = formattedString;
             }
         }
 
         static void OnFooterPropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
-            var sender = bindable as QUAVIVIAResponsiveScriptureCellView;
-            var param = (StudyContent)newValue;
+            var view = bindable as QUAVIVIAResponsiveScriptureCellView;
+            var studyContent = (StudyContent)newValue;
 
             // FooterLabel starts hidden and is shown only once a non-null footer arrives; a later
             // null does not hide it again.
-            if (sender != null && newValue != null)
+            if (view != null && newValue != null)
             {
-                sender.FooterLabel.Text = param.Value;
-                sender.FooterLabel.IsVisible = true;
+                view.FooterLabel.Text = studyContent.Value;
+                view.FooterLabel.IsVisible = true;
             }
         }
 

@@ -56,17 +56,17 @@ namespace QUAVIVIA.Core.Controls
 		private static void OnScripturePropertyChanged(BindableObject bindable, object oldValue, object newValue)
 		{
 			var instance = bindable as QUAVIVIAScriptureModalView;
-			var uiElement = newValue as ScriptureContent;
+			var scripture = newValue as ScriptureContent;
 
 			// Only a ScriptureContent is rendered; null or any other IBaseModel leaves the
 			// previous reference and passage on screen.
-			if (uiElement == null)
+			if (scripture == null)
 				return;
 
-			if (instance != null && uiElement != null)
+			if (instance != null && scripture != null)
 			{
-				instance.ReferenceLabel.Text = uiElement.Reference;
-				instance.DetailLabel.FormattedText = uiElement.Value.FormatStringWithFontSizeAndCustomFonts(instance._fontSize, instance._fontSize, "Lato-Bold", "Lato-Italic", "Lato-Regular");
+				instance.ReferenceLabel.Text = scripture.Reference;
+				instance.DetailLabel.FormattedText = scripture.Value.FormatStringWithFontSizeAndCustomFonts(instance._fontSize, instance._fontSize, "Lato-Bold", "Lato-Italic", "Lato-Regular");
 			}
 		}
 

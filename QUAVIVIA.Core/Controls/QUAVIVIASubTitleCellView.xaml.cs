@@ -40,9 +40,9 @@ namespace QUAVIVIA.Core.Controls
         static void OnDetailPropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
             // Null is ignored, so clearing Detail leaves the previous item's text on the label.
-            if (bindable is QUAVIVIASubTitleCellView quaviViaTitleCellView && newValue != null)
+            if (bindable is QUAVIVIASubTitleCellView view && newValue != null)
             {
-                quaviViaTitleCellView.Title.Text = ((IBaseModel)newValue).Value;
+                view.Title.Text = ((IBaseModel)newValue).Value;
             }
         }
     }

@@ -37,12 +37,11 @@ namespace QUAVIVIA.Core.Controls
         private static void OnDetailPropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
             QUAVIVIATitleCellView view = bindable as QUAVIVIATitleCellView;
-            var model = newValue;
             // Only a non-null model updates the view; assigning null keeps the previous title and
             // visibility.
-            if(null != view && null != model)
+            if(null != view && null != newValue)
             {
-                view.Title.Text = ((IBaseModel)model).Value;
+                view.Title.Text = ((IBaseModel)newValue).Value;
                 view.grid.IsVisible = true;
             }
         }

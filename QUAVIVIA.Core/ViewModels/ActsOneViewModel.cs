@@ -68,7 +68,7 @@ namespace QUAVIVIA.Core.ViewModels
         /// </summary>
         protected override async void OnNextPageCommand()
         {
-            await NavigationService.NavigateAsync($"/MasterDetail/Navigation/ActsTwo");
+            await NavigationService.NavigateAsync("/MasterDetail/Navigation/ActsTwo");
         }
 
         /// <summary>

@@ -49,7 +49,7 @@ namespace QUAVIVIA.Core.ViewModels
         /// </summary>
         protected override async void OnNextPageCommand()
         {
-            await NavigationService.NavigateAsync($"/MasterDetail/Navigation/Epistles");
+            await NavigationService.NavigateAsync("/MasterDetail/Navigation/Epistles");
         }
 
         protected override Task PopulateViewModelData()
