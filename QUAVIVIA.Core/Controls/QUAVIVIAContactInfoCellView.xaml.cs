@@ -142,8 +142,8 @@ namespace QUAVIVIA.Core.Controls
             {
                 // The property is declared as IBaseModel, but the value must be a StudyContent:
                 // any other model type fails this cast. Null empties the label.
-                StudyContent obj = (StudyContent)newValue;
-                cell.TitleLabel.Text = obj?.Value;
+                StudyContent studyContent = (StudyContent)newValue;
+                cell.TitleLabel.Text = studyContent?.Value;
             }
         }
 
@@ -153,42 +153,42 @@ namespace QUAVIVIA.Core.Controls
             if (cell != null)
             {
                 // The same StudyContent rule as Title applies to Name.
-                StudyContent obj = (StudyContent)newValue;
-                cell.NameLabel.Text = obj?.Value;
+                StudyContent studyContent = (StudyContent)newValue;
+                cell.NameLabel.Text = studyContent?.Value;
             }
         }
 
         static void OnEmailPropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
-            var content = bindable as QUAVIVIAContactInfoCellView;
+            var cell = bindable as QUAVIVIAContactInfoCellView;
             // The same StudyContent rule as Title applies, and here the cast and Value read run
             // before the view check.
-            StudyContent obj = (StudyContent)newValue;
-            string value = obj?.Value;
+            StudyContent studyContent = (StudyContent)newValue;
+            string value = studyContent?.Value;
 
-            if (content != null)
+            if (cell != null)
             {
                 // Null or empty text hides the label and attaches no tap handler, so an absent
                 // address is neither shown nor tappable.
                 if (!string.IsNullOrEmpty(value))
                 {
-                    content.EmailLabel.Text = value;
-                    content.EmailLabel.IsVisible = true;
+                    cell.EmailLabel.Text = value;
+                    cell.EmailLabel.IsVisible = true;
                     // The tap goes through OnEmailClicked, so the command and address are read
                     // when tapped, not when the text was set. It replaces any earlier recognizer.
-                    content.EmailLabel.GestureRecognizers.Clear();
-                    content.EmailLabel.GestureRecognizers.Add(new TapGestureRecognizer
+                    cell.EmailLabel.GestureRecognizers.Clear();
+                    cell.EmailLabel.GestureRecognizers.Add(new TapGestureRecognizer
                     {
                         Command = new Command(() =>
                         {
-                            content.OnEmailClicked();
+                            cell.OnEmailClicked();
                         })
 
                     });
                 }
                 else
                 {
-                    content.EmailLabel.IsVisible = false;
+                    cell.EmailLabel.IsVisible = false;
                 }
             }
         }
@@ -202,32 +202,32 @@ namespace QUAVIVIA.Core.Controls
 
         static void OnUrlPropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
-            var content = bindable as QUAVIVIAContactInfoCellView;
+            var cell = bindable as QUAVIVIAContactInfoCellView;
             // The same StudyContent rule as Title applies, checked before the view check, as for
             // Email.
-            StudyContent obj = (StudyContent)newValue;
-            string value = obj?.Value;
+            StudyContent studyContent = (StudyContent)newValue;
+            string value = studyContent?.Value;
 
-            if (content != null)
+            if (cell != null)
             {
                 // Null or empty text hides the link label without attaching a tap handler.
                 if (!string.IsNullOrEmpty(value))
                 {
-                    content.UrlLabel.Text = value;
-                    content.UrlLabel.IsVisible = true;
-                    content.UrlLabel.GestureRecognizers.Clear();
-                    content.UrlLabel.GestureRecognizers.Add(new TapGestureRecognizer
+                    cell.UrlLabel.Text = value;
+                    cell.UrlLabel.IsVisible = true;
+                    cell.UrlLabel.GestureRecognizers.Clear();
+                    cell.UrlLabel.GestureRecognizers.Add(new TapGestureRecognizer
                     {
                         Command = new Command(() => 
                         {
-                            content.OnUrlClicked();
+                            cell.OnUrlClicked();
                         })
                     
                     });
                 }
                 else
                 {
-                    content.UrlLabel.IsVisible = false;
+                    cell.UrlLabel.IsVisible = false;
                 }
             }
         }
